@@ -1,0 +1,38 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Media3D;
+using System.Windows.Media.TextFormatting;
+using System.Windows.Threading;
+using System.Windows.Annotations;
+
+namespace EQL {
+    /// <summary>
+    /// Interaction logic for Main.xaml
+    /// </summary>
+    public partial class Main: Window{ public static Main Instance => _instance ?? new Main(); static Main _instance = null;
+        public Main() {
+            // Set before InitializeComponent so Instance returns this window while its XAML loads.
+            // OnClosed clears it, so the next Instance call builds a new window.
+            _instance = this;
+            InitializeComponent();
+
+            if(!TriviaEngine.Extensions.IsInDesignMode) {
+                CommandBindings.AddRange(Program.MainCommandBindings);
+                InputBindings.AddRange(Program.MainKeyBindings);
+
+                // StartUp runs only after the window has loaded, so it sees the finished visual
+                // tree.
+                Loaded+=(S,E)=>Program.StartUp();
+            }
+        }
+        protected override void OnClosed(EventArgs e) { _instance = null; base.OnClosed(e); }
+    }
+}
