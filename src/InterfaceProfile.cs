@@ -7,16 +7,13 @@ using DigiPlatform;
 using System.Windows.Media;
 using System.Windows;
 using TriviaEngine.Models;
-using Setup.Routines;
 using Transceiver;
 using TriviaEngine.Abstract;
-using TriviaEngine.Core;
 using EQL.Properties;
 
 using static System.Windows.Media.Colors;
 using static TriviaEngine.Dialogues;
 using static TriviaEngine.Extensions;
-using static TriviaEngine.Models.Global;
 using static TriviaEngine.Windows.InputDialog;
 
 namespace EQL

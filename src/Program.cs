@@ -704,7 +704,7 @@ namespace EQL {
             }
         }
         public static InvokableCommand EditGameSettings => _editGameSettings;
-        public static CommandBinding[] GameSettingsCommandBindings => new[] { EditGameSettings }.GetCommandBindings().Concat(FentetorPlatform.FileMenuItemModel.Commands).ToArray();
+        public static CommandBinding[] GameSettingsCommandBindings => new[] { EditGameSettings }.GetCommandBindings().Concat(DigiPlatform.FileMenuItemModel.Commands).ToArray();
         private static async void _EditPlayerSettings() {
             GameStatus.Instance.WasGamePaused = Wireless.AreRemotesLocked || GameStatus.Instance.IsGamePaused;
 
@@ -744,7 +744,7 @@ namespace EQL {
         public static InvokableCommand EditPlayerSettings => _editPlayerSettings;
         public static CommandBinding[] PlayerSettingsCommands => new[] { ToggleNames, ResetNames }.
             GetCommandBindings().
-            Concat(FentetorPlatform.FileMenuItemModel.Commands).
+            Concat(DigiPlatform.FileMenuItemModel.Commands).
             Concat(TriviaEngine.Abstract.SoundModelBase.CommandBindings).
             ToArray();
 

@@ -8,7 +8,7 @@ using System.Windows;
 
 namespace EQL.Properties
 {
-    using static Extensions;
+    using static System.Xml.Linq.Extensions;
 
     /// <summary>
     /// User settings management for all settings within the context of the parent program.

@@ -81,7 +81,7 @@ namespace EQL.UI {
         }
         static void _SetBackground(PlayerPanel p, PlayerState s) {
             // Reading uses the interface profile background, not the state brushes.
-            if(s == PlayerState.Reading){ p.Background = Properties.InterfaceProfile.Instance.Background.Brush; return; }
+            if(s == PlayerState.Reading){ p.Background = InterfaceProfile.Instance.Background.Brush; return; }
             if(s == PlayerState.Active && Properties.GameSettings.Instance.Scoring.GameMode == GameMode.WipingOut) {
                 p.BeginAnimation(BackgroundProperty, _braActiveAnimation); return;
             }
