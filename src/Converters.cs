@@ -61,6 +61,15 @@ namespace EQL
             value.IsTrue() && PlayerSettings.Winners != null ? Visibility.Hidden : Visibility.Visible;
     }
 
+    /// <summary>
+    /// Hands the bound values on together, as a command's parameter.
+    /// </summary>
+    public class ValuesConverter : ConverterBase
+    {
+        public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) =>
+            values.ToArray();
+    }
+
     public class DeclareConverter : ConverterBase
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

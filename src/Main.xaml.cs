@@ -34,5 +34,13 @@ namespace EQL {
             }
         }
         protected override void OnClosed(EventArgs e) { _instance = null; base.OnClosed(e); }
+
+        // A bonus or penalty goes to a player panel as a boxed int.
+        void DragBonusOrPenalty(object sender, System.Windows.Input.MouseEventArgs e) {
+            if(e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
+                DragDrop.DoDragDrop((DependencyObject)sender, ((ContentControl)sender).Content, DragDropEffects.Copy);
+        }
+        void CreateSource(object sender, RoutedEventArgs e) => ((TriviaEngine.Models.XmlMenuItemModel)((FrameworkElement)sender).DataContext).CreateAction();
+        void EditSource(object sender, RoutedEventArgs e) => ((TriviaEngine.Models.XmlMenuItemModel)((FrameworkElement)sender).DataContext).EditAction();
     }
 }
