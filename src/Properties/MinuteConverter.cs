@@ -17,12 +17,11 @@ namespace EQL.Properties
         }
 
         /// <summary>
-        /// Expects a boxed int back from the view; any other boxed type makes the unboxing cast
-        /// throw.
+        /// Takes the minutes back as the view gives them: a TextBox's text or a Slider's double.
         /// </summary>
         public override object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return TimeSpan.FromMinutes((int)value);
+            return TimeSpan.FromMinutes(System.Convert.ToDouble(value, culture));
         }
     }
     
