@@ -78,7 +78,8 @@ namespace EQL.Properties
             get
             {
                 // Ordered by response time, so the fastest correct answer comes first.
-                return Instance.InGame.Where(P => Program.AudiencePolling.CorrectResponse.HasFlag(P.LastResponse))
+                // A player with no answer (None, which every response has as a flag) never scores.
+                return Instance.InGame.Where(P => P.LastResponse != Button.None && Program.AudiencePolling.CorrectResponse.HasFlag(P.LastResponse))
                                       .OrderBy(P => P.LastResponseTime);
             }
         }
@@ -94,9 +95,8 @@ namespace EQL.Properties
         {
             get
             {
-                // FirstA is treated as "no answer given" only when FirstA is not itself the
-                // correct response.
-                return Instance.InGame.Where(P => P.LastResponse == Button.FirstA && AudiencePolling.CorrectResponse != Button.FirstA);
+                // The players who gave no answer; the poll marks them Incorrect.
+                return Instance.InGame.Where(P => P.LastResponse == Button.None);
             }
         }
 

@@ -85,8 +85,8 @@ namespace EQL.UI {
             if(s == PlayerState.Active && Properties.GameSettings.Instance.Scoring.GameMode == GameMode.WipingOut) {
                 p.BeginAnimation(BackgroundProperty, _braActiveAnimation); return;
             }
-            // The dictionary covers only Active, Correct, Waiting and Ignored. Any other state
-            // throws KeyNotFoundException.
+            // Waiting and Ignored are Incorrect and Locked, so with Reading (Idle) above every
+            // state has a brush.
             p.Background = _stateBrushes[s];
         }
         static void _GamePaused(PlayerPanel p, bool isPaused) {

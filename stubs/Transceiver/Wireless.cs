@@ -14,8 +14,7 @@ namespace Transceiver {
         C = 4,
         D = 8,
         J = 16,
-        Incorrect = 32,
-        FirstA = 64
+        Incorrect = 32
     }
 
     public enum LEDState {

@@ -13,15 +13,19 @@ using Transceiver;
 using TriviaEngine.Abstract;
 
 namespace TriviaEngine.Models {
+    /// <summary>
+    /// The player panel's names stand for the program's: Reading for Idle, Waiting for Incorrect
+    /// and Ignored for Locked.
+    /// </summary>
     public enum PlayerState {
         Idle,
-        Reading,
+        Reading = Idle,
         Active,
         Correct,
         Incorrect,
-        Waiting,
+        Waiting = Incorrect,
         Locked,
-        Ignored
+        Ignored = Locked
     }
 
     public enum GameMode {
