@@ -66,8 +66,10 @@ namespace EQL.Tests {
         static void _ClearScores() => Players.Players.ForEach(P => P.Score = 0);
 
         [Fact]
-        public void FiftyPlayersWithFiveInGameAndInGameFollowsCount() {
-            Players.Count = 5;
+        public void ANewFileHasFiftyPlayersWithFiveInGameAndInGameFollowsCount() {
+            File.Delete(Path.Combine(DigiApp.MyDocumentsDirectory.FullName, "Players.xml"));
+            Players.Load();
+
             Assert.Equal(50, Players.Players.Count);
             Assert.Equal(Players.Players.Take(5), Players.InGame);
 
@@ -88,6 +90,18 @@ namespace EQL.Tests {
             Assert.Equal("Team Blue", Players.Players[2].Name);
             Assert.Equal(17, Players.Players[2].Score);
             Assert.Equal("Player 1", Players.Players[0].Name);
+        }
+
+        [Fact]
+        public void TheDefaultSoundsAreSavedWithThePlayersAndACancelReloadsThem() {
+            var chosen = new FileInfo(Path.Combine(Path.GetTempPath(), "chosen.wav"));
+            PlayerSoundModel.DefaultSounds["RingIn"] = chosen;
+            Players.Save();
+            PlayerSoundModel.DefaultSounds["RingIn"] = new FileInfo(Path.Combine(Path.GetTempPath(), "unsaved.wav"));
+
+            Players.Load();
+
+            Assert.Equal(chosen.FullName, PlayerSoundModel.DefaultSounds["RingIn"].FullName);
         }
 
         [Fact]
