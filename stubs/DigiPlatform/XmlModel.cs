@@ -62,7 +62,6 @@ namespace DigiPlatform {
             set {
                 _sourceFile = value;
                 Load();
-                OnPropertyChanged();
             }
         }
 
