@@ -61,10 +61,15 @@ namespace TriviaEngine {
         public void AddKeyBinding(Key key) => AddKeyBinding(key, null);
 
         /// <summary>
-        /// Built from Key, since a KeyGesture refuses a letter or digit without modifiers.
+        /// Built from Key, since a KeyGesture refuses a letter or digit without modifiers. A key
+        /// past OemClear (DeadCharProcessed) can't be held by the gesture that Key builds, so it
+        /// is left out.
         /// </summary>
-        public void AddKeyBinding(Key key, object parameter) =>
-            _inputBindings.Add(new KeyBinding { Command = this, Key = key, CommandParameter = parameter });
+        public void AddKeyBinding(Key key, object parameter) {
+            if (key >= Key.None && key <= Key.OemClear) {
+                _inputBindings.Add(new KeyBinding { Command = this, Key = key, CommandParameter = parameter });
+            }
+        }
     }
 
     public static class Dialogues {
