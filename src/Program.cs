@@ -825,7 +825,7 @@ namespace EQL {
             _wasPlaying = true;
             if (!MediaEffect.IsAudioFile()) {
                 MainParent.Visibility = Visibility.Visible;
-                if (Secondary.Instance.IsVisible) {
+                if (Secondary.IsShowing) {
                     SecondaryParent.Visibility = Visibility.Visible;
                     SecondaryPlayer.Play();
                 }
@@ -835,18 +835,18 @@ namespace EQL {
         public static void _PauseMedia() {
             if (MediaEffect.IsImageFile()) {
                 MainPlayer.Stop();
-                if (Secondary.Instance.IsVisible) {
+                if (Secondary.IsShowing) {
                     SecondaryPlayer.Stop();
                 }
             }
             else {
                 MainPlayer.Pause();
-                if (Secondary.Instance.IsVisible) {
+                if (Secondary.IsShowing) {
                     SecondaryPlayer.Pause();
                 }
             }
             MainParent.Visibility = Visibility.Hidden;
-            if (Secondary.Instance.IsVisible) {
+            if (Secondary.IsShowing) {
                 SecondaryParent.Visibility = Visibility.Hidden;
             }
         }
@@ -854,7 +854,7 @@ namespace EQL {
             _wasPlaying = false;
             MainParent.Visibility = Visibility.Hidden;
             MainPlayer.Stop();
-            if (Secondary.Instance.IsVisible) {
+            if (Secondary.IsShowing) {
                 SecondaryParent.Visibility = Visibility.Hidden;
                 SecondaryPlayer.Stop();
             }

@@ -18,6 +18,11 @@ namespace EQL.Windows {
     /// </summary>
     public partial class Secondary : Window {
         public static Secondary Instance => _instance ?? new Secondary(); static Secondary _instance = null;
+        /// <summary>
+        /// Whether the mirror window is showing; asks without building one, so any screen count
+        /// will do.
+        /// </summary>
+        public static bool IsShowing => _instance?.IsVisible == true;
         public Secondary() {
             _instance = this;
             InitializeComponent();
