@@ -61,7 +61,9 @@ namespace EQL.UI {
                     // panel loads. A DataContext set later gets no state tracking.
                     if(DataContext is PlayerModel) {
                         (DataContext as PlayerModel).PropertyChanged+=(S,E)=> {
-                            if(E.PropertyName=="State") {
+                            // A panel the field has let go of no longer shows this player, and
+                            // is left alone.
+                            if(E.PropertyName=="State" && DataContext == S) {
                                 // Any running animation is cleared first, because an animated
                                 // Background would hide the new local value.
                                 BeginAnimation(BackgroundProperty, null);
@@ -94,9 +96,9 @@ namespace EQL.UI {
             if(!p.IsEnabled) return;
             if(isPaused) {
                 // While paused, every enabled panel shows the Waiting red. Resuming restores the
-                // brush for its current state.
+                // brush for its player's state; a panel the field has let go of shows no player.
                 p.Background = _stateBrushes[PlayerState.Waiting];
-            } else _SetBackground(p, (p.DataContext as PlayerModel).State);
+            } else if(p.DataContext is PlayerModel player) _SetBackground(p, player.State);
         }
         private async void ReceiveBonusOrPenalty(object sender, DragEventArgs e) {
             if(!this.IsEnabled || !Properties.GameStatus.Instance.IsGameRunning)
