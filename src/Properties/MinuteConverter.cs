@@ -18,10 +18,18 @@ namespace EQL.Properties
 
         /// <summary>
         /// Takes the minutes back as the view gives them: a TextBox's text or a Slider's double.
+        /// Text that isn't a number of minutes gives UnsetValue, so the setting stays as it is.
         /// </summary>
         public override object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return TimeSpan.FromMinutes(System.Convert.ToDouble(value, culture));
+            try
+            {
+                return TimeSpan.FromMinutes(System.Convert.ToDouble(value, culture));
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException)
+            {
+                return DependencyProperty.UnsetValue;
+            }
         }
     }
     
