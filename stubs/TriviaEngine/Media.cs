@@ -164,7 +164,8 @@ namespace TriviaEngine.Models {
             Height = 400;
             var grid = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false };
             grid.SetBinding(ItemsControl.ItemsSourceProperty, nameof(MediaEffectMap.Effects));
-            grid.Columns.Add(new DataGridTextColumn { Header = "Key", Binding = new Binding(nameof(MediaEffectModel.Key)) });
+            // A text column shows no Key: the binding engine finds no converter from Key to text.
+            grid.Columns.Add(new DataGridComboBoxColumn { Header = "Key", ItemsSource = Enum.GetValues(typeof(Key)), SelectedItemBinding = new Binding(nameof(MediaEffectModel.Key)) });
             grid.Columns.Add(new DataGridTextColumn { Header = "File", Binding = new Binding("MediaFile.FullName"), IsReadOnly = true });
             grid.Columns.Add(new DataGridTextColumn { Header = "Start (0-1)", Binding = new Binding(nameof(MediaEffectModel.StartPosition)) });
             grid.Columns.Add(new DataGridTextColumn { Header = "End (0-1)", Binding = new Binding(nameof(MediaEffectModel.EndPosition)) });
