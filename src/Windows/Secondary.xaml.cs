@@ -38,6 +38,9 @@ namespace EQL.Windows {
                 // Maximizing waits for Loaded so the window fills the screen that Top and Left
                 // placed it on.
                 Loaded+=(S,E)=>WindowState=WindowState.Maximized;
+                // Maximizing a shown window activates it in spite of ShowActivated, so the main
+                // window, which holds every game key, takes the keyboard back.
+                Loaded+=(S,E)=>Application.Current.MainWindow.Activate();
             }
         }
         protected override void OnClosed(EventArgs e) { _instance = null; base.OnClosed(e); }
