@@ -84,13 +84,15 @@ namespace TriviaEngine.Models {
         }
 
         /// <summary>
-        /// Every change stamps <see cref="LastScoreTime"/>.
+        /// Every change stamps <see cref="LastScoreTime"/>; setting the same score changes nothing.
         /// </summary>
         public int Score {
             get => GetFromRootAttribute<int>();
             set {
-                SetToRootAttribute(value);
-                LastScoreTime = DateTime.Now;
+                if (value != Score) {
+                    SetToRootAttribute(value);
+                    LastScoreTime = DateTime.Now;
+                }
             }
         }
 
@@ -108,13 +110,15 @@ namespace TriviaEngine.Models {
         }
 
         /// <summary>
-        /// Every change stamps <see cref="LastResponseTime"/>.
+        /// Every change stamps <see cref="LastResponseTime"/>; setting the same answer changes nothing.
         /// </summary>
         public Button LastResponse {
             get => _lastResponse;
             set {
-                SetValue(ref _lastResponse, value);
-                LastResponseTime = DateTime.Now;
+                if (value != _lastResponse) {
+                    SetValue(ref _lastResponse, value);
+                    LastResponseTime = DateTime.Now;
+                }
             }
         }
 

@@ -128,5 +128,18 @@ namespace EQL.Tests {
                 PlayerSettings.Winners
             );
         }
+
+        [Fact]
+        public void AnAnswerThatCostsNothingKeepsTheEarlierScoreAheadInATie() {
+            Players.Count = 5;
+            _ClearScores();
+            Players.Players[4].Score = 20;
+            System.Threading.Thread.Sleep(20);
+            Players.Players[3].Score = 20;
+            System.Threading.Thread.Sleep(20);
+            Players.Players[4].Score -= 0;
+
+            Assert.Equal(new[] { Players.Players[4], Players.Players[3] }, PlayerSettings.Winners);
+        }
     }
 }
