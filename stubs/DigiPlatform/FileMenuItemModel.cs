@@ -25,12 +25,13 @@ namespace DigiPlatform {
         };
 
         /// <summary>
-        /// Loads the selected item and edits it in a dialog: OK saves it, anything else reloads it.
+        /// Edits the model as it stands in a dialog: OK saves it, anything else reloads it. Selecting
+        /// an item has already loaded it, so what was changed since, such as an effect mapped during
+        /// play, is kept.
         /// TWindow is a Window; the constraint doesn't say so, since a WPF type there would keep the
         /// settings that own these models from loading where WPF doesn't.
         /// </summary>
         public static void Edit<TWindow>(FileMenuItemModel fileModel, XmlMenuItemModel menuModel) where TWindow : new() {
-            fileModel.XmlModel.SourceFile = menuModel.SelectedItem as FileInfo;
             fileModel.Window = (Window) (object) new TWindow();
             fileModel.Window.DataContext = fileModel.XmlModel;
             fileModel.Window.Title = $"{fileModel.Descriptor} : {menuModel.SelectedItem?.Name}";
