@@ -44,7 +44,8 @@ namespace TriviaEngine.Abstract {
 
         /// <summary>
         /// Open chooses the file of the sound named by the parameter, Play plays it; the model is the
-        /// DataContext of the element that asks.
+        /// DataContext of the element that asks. Without a sound's name, such as from a command's own
+        /// key gesture, neither runs.
         /// </summary>
         public static CommandBinding[] CommandBindings => new[] {
             new CommandBinding(ApplicationCommands.Open, (S, E) => {
@@ -52,9 +53,11 @@ namespace TriviaEngine.Abstract {
                 if (dialog.ShowDialog() == true) {
                     _Model(E)[(string) E.Parameter] = new FileInfo(dialog.FileName);
                 }
-            }),
-            new CommandBinding(MediaCommands.Play, (S, E) => PlaySound(_Model(E)[(string) E.Parameter]))
+            }, _NamesSound),
+            new CommandBinding(MediaCommands.Play, (S, E) => PlaySound(_Model(E)[(string) E.Parameter]), _NamesSound)
         };
+
+        static void _NamesSound(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = e.Parameter is string;
 
         static SoundModelBase _Model(ExecutedRoutedEventArgs e) =>
             (SoundModelBase) ((FrameworkElement) e.OriginalSource).DataContext;
