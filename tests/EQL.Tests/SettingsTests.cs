@@ -122,24 +122,14 @@ namespace EQL.Tests {
             Players.Players[3].Score = 20;
             System.Threading.Thread.Sleep(20);
             Players.Players[0].Score = 5;
+            System.Threading.Thread.Sleep(20);
+            // A wrong answer that costs nothing keeps the earlier score's time.
+            Players.Players[4].Score -= 0;
 
             Assert.Equal(
                 new[] { Players.Players[1], Players.Players[4], Players.Players[3] },
                 PlayerSettings.Winners
             );
-        }
-
-        [Fact]
-        public void AnAnswerThatCostsNothingKeepsTheEarlierScoreAheadInATie() {
-            Players.Count = 5;
-            _ClearScores();
-            Players.Players[4].Score = 20;
-            System.Threading.Thread.Sleep(20);
-            Players.Players[3].Score = 20;
-            System.Threading.Thread.Sleep(20);
-            Players.Players[4].Score -= 0;
-
-            Assert.Equal(new[] { Players.Players[4], Players.Players[3] }, PlayerSettings.Winners);
         }
     }
 }
