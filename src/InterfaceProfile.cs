@@ -157,7 +157,7 @@ namespace EQL
         /// </summary>
         /// <param name="source">
         /// An <see cref="XElement"/> to serve as the <outout>Source</outout> for this <see cref="InterfaceProfile"/>.</param>
-        public InterfaceProfile(XElement source) : base() { }
+        public InterfaceProfile(XElement source) : base(source) { }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="InterfaceProfile"/> class.
