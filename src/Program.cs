@@ -592,7 +592,7 @@ namespace EQL {
 
             PlayerSettings.IncorrectPlayers.Concat(PlayerSettings.UnresponsivePlayers).ToList().ForEach(async P => {
                 P.Score -= (P.LastResponse == Button.None && GameSettings.Instance.Scoring.PenalizeTimeOver) ||
-                    GameSettings.Instance.Scoring.PenalizeWrongAnswers ? GameSettings.Instance.Scoring.PointsPerAnswer : 0;
+                    (P.LastResponse != Button.None && GameSettings.Instance.Scoring.PenalizeWrongAnswers) ? GameSettings.Instance.Scoring.PointsPerAnswer : 0;
                 P.State = PlayerState.Incorrect;
                 await Wireless.SetLED(GameSettings.Instance.LEDSettings.Incorrect, PlayerSettings.Instance.Players.IndexOf(P) + 1);
                 await Task.Delay(50);
