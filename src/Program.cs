@@ -900,7 +900,9 @@ namespace EQL {
 
             while (true) {
                 switch (MainPlayer.State) {
+                    case MediaStates.NothingSpecial:
                     case MediaStates.Opening:
+                    case MediaStates.Buffering:
                         await Task.Delay(10); // Delay between checks to ensure we don't over-prioritize the player's remaining tasks
                         break;
                     case MediaStates.Playing:
@@ -909,6 +911,7 @@ namespace EQL {
                         await Task.Delay(10);
                         break;
                     case MediaStates.Paused:
+                    default: // Stopped, Ended or Error: the media won't pause by itself
                         MainPlayer.Audio.IsMute = false;
                         return;
                 }
@@ -919,7 +922,9 @@ namespace EQL {
 
             while (true) {
                 switch (SecondaryPlayer.State) {
+                    case MediaStates.NothingSpecial:
                     case MediaStates.Opening:
+                    case MediaStates.Buffering:
                         await Task.Delay(10); // Delay between checks to ensure we don't over-prioritize the player's remaining tasks
                         break;
                     case MediaStates.Playing:
@@ -928,6 +933,7 @@ namespace EQL {
                         await Task.Delay(10);
                         break;
                     case MediaStates.Paused:
+                    default: // Stopped, Ended or Error: the media won't pause by itself
                         return;
                 }
             }
