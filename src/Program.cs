@@ -634,10 +634,8 @@ namespace EQL {
         [STAThread]
         [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public static void Main() {
-            System.Uri asyncTarget = new System.Uri("../../Windows/Main/Main.xaml", System.UriKind.Relative);
-
             FentetorPlatform.FentetorApp.AppWindowUri =
-                asyncTarget;
+                new System.Uri("../../Windows/Main/Main.xaml", System.UriKind.Relative);
             DeregistrationFile = new FileInfo("EQLD.txt");
             IsBundle = false;
             IsFree = false;
@@ -990,9 +988,9 @@ namespace EQL {
                 return;
             }
             this._contentLoaded = true;
-            System.Uri asyncTarget = new System.Uri("/Extreme Quiz Lite;component/program/program.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/Extreme Quiz Lite;component/program/program.xaml", System.UriKind.Relative);
 
-            System.Windows.Application.LoadComponent(this, asyncTarget);
+            System.Windows.Application.LoadComponent(this, resourceLocater);
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
