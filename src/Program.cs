@@ -808,8 +808,8 @@ namespace EQL {
                 PlayerSettings.Instance.Players.ForEach(P => P.Score = 0);
                 FentetorApp.Current.Shutdown();
             });
-        private static void _SelectPlayer(int args) =>
-            Wireless.FakeBuzzIn(args, Button.J);
+        private static void _SelectPlayer(int remote) =>
+            Wireless.FakeBuzzIn(remote, Button.J);
 
         private static void _CanLock(object sender, CanExecuteRoutedEventArgs e) =>
             e.CanExecute = GameStatus.Instance.IsGameRunning && !GameStatus.Instance.IsPlayerActive;
@@ -857,14 +857,14 @@ namespace EQL {
                 SecondaryPlayer.Stop();
             }
         }
-        private static async void _CallMediaEffect(Key args) {
+        private static async void _CallMediaEffect(Key key) {
             if (GameStatus.Instance.IsGamePaused || GameStatus.Instance.IsPlayerActive) { return; }
 
             if (MainPlayer.State == MediaStates.Playing) {
                 _StopMedia();
             }
             else {
-                MediaEffectModel media = MediaEffectMap.Instance[args];
+                MediaEffectModel media = MediaEffectMap.Instance[key];
 
                 if (!media.MediaFile.Exists) {
                     Dialogues.Error($"Failed to open media file {media.MediaFile.Name} : {Environment.NewLine}File not found.", "FAILED.");
@@ -872,7 +872,7 @@ namespace EQL {
                     media.SelectMediaFile();
 
                     if (media.MediaFile.Exists) {
-                        _CallMediaEffect(args);
+                        _CallMediaEffect(key);
                     }
                 }
                 else {
