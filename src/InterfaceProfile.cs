@@ -156,7 +156,7 @@ namespace EQL
         /// Initializes a new instance of the <see cref="InterfaceProfile"/> class.
         /// </summary>
         /// <param name="source">
-        /// An <see cref="XElement"/> to serve as the <outout>Source</outout> for this <see cref="InterfaceProfile"/>.</param>
+        /// An <see cref="XElement"/> to serve as the <see cref="Source"/> for this <see cref="InterfaceProfile"/>.</param>
         public InterfaceProfile(XElement source) : base(source) { }
 
         /// <summary>
